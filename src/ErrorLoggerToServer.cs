@@ -92,9 +92,10 @@ namespace Talmevik.Common.Logger
         /// 
         private static void LoadLogService(string logPath)
         {
-            // This name can only be created once per process; setting a second non-empty path
-            // throws here and leaves server logging off.
-            var repository = LogManager.CreateRepository("RunTimeLogOnServer");
+            // A later non-empty path reuses the repository and drops the old folder's appender.
+            var repository = Array.Find(LogManager.GetAllRepositories(), r => r.Name == "RunTimeLogOnServer")
+                             ?? LogManager.CreateRepository("RunTimeLogOnServer");
+            repository.ResetConfiguration();
 
             // Setup the RollingFileAppender object
             var rollingFileAppender = new RollingFileAppender

@@ -72,9 +72,6 @@ namespace Talmevik.Common.Logger
             {
                 IsInitializedMedicareLogToServer = false;
 
-                // The repository name is fixed, so a second non-empty assignment makes
-                // CreateRepository throw; the catch swallows it and the flag stays false, so
-                // server logging stops after the path is changed.
                 LoadLogService(ServerShareFolderPath + "\\Logs\\");
                 LoggerMedicareOnlineToServer = LogManager.GetLogger("MedicareOnlineLogOnServer", "MO-LogServer");
 
@@ -92,7 +89,10 @@ namespace Talmevik.Common.Logger
         /// <param name="logPath">Log Path</param>
         private static void LoadLogService(string logPath)
         {
-            var repository = LogManager.CreateRepository("MedicareOnlineLogOnServer");
+            // A later non-empty path reuses the repository and drops the old folder's appender.
+            var repository = Array.Find(LogManager.GetAllRepositories(), r => r.Name == "MedicareOnlineLogOnServer")
+                             ?? LogManager.CreateRepository("MedicareOnlineLogOnServer");
+            repository.ResetConfiguration();
 
             // Setup the RollingFileAppender object
             var rollingFileAppender = new RollingFileAppender
