@@ -38,8 +38,9 @@ namespace Talmevik.Common.Logger.Tests
             var message = Unique();
             ErrorLogger.WriteLog(message, new InvalidOperationException("cause " + message), ErrorLogLevel.Warning);
 
-            Assert.Contains("] WARN  LogLocal - " + message, Local("SystemLog_" + User + "_"));
-            Assert.Contains("InvalidOperationException: cause " + message, Local("SystemLog_" + User + "_"));
+            var file = Local("SystemLog_" + User + "_");
+            Assert.Contains("] WARN  LogLocal - " + message, file);
+            Assert.Contains("InvalidOperationException: cause " + message, file);
         }
 
         [Fact]
