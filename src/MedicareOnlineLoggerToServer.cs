@@ -57,7 +57,7 @@ namespace Talmevik.Common.Logger
                 IsInitializedMedicareLogToServer = false;
                 if (!string.IsNullOrEmpty(_serverShareFolderPath))
                 {
-                    InitErrorLoggerToServer();
+                    InitMedicareOnlineLoggerToServer();
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace Talmevik.Common.Logger
 
         #region Methods
 
-        private static void InitErrorLoggerToServer()
+        private static void InitMedicareOnlineLoggerToServer()
         {
             try
             {
