@@ -30,7 +30,7 @@ namespace Talmevik.Common.Logger.Tests
 
         #endregion
 
-        #region Job Tests
+        #region Logger Tests
 
         [Fact]
         public void ErrorLoggerWritesMessageAndExceptionToTheUsersSystemLog()
@@ -89,7 +89,7 @@ namespace Talmevik.Common.Logger.Tests
 
         #endregion
 
-        #region Rule Tests
+        #region Level, Item and Path Tests
 
         [Fact]
         public void EachLevelIsWrittenUnderItsOwnNameAndAnUnknownLevelWritesNothing()
